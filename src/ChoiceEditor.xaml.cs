@@ -471,7 +471,7 @@ namespace AutoMate.Plugins.Dialogs.UI.Activities.Show
     }
     #endregion Manual entry choices
 
-    private void cmbCaptionColumn_DropDownOpened(object sender, RoutedEventArgs e)
+    private void cmbCaptionColumn_DropDownOpened(object sender, EventArgs e)
     {
       // The column list is rebuilt on every open from the dataset name currently typed. The
       // meaning of the second argument is not shown.

@@ -10,7 +10,6 @@ using System;
 using AutoMate.Plugins.UI;
 using AutoMate.Plugins.UI.WPF;
 using AutoMate.Plugins.UI.WPF.Controls;
-using AutoMate.Plugins.UI.WPF.Extensions;
 using System.Windows;
 using AutoMate.Plugins.Dialogs.Actions.Show;
 using AutoMate.Utilities.WinApi.GlobalHook;
