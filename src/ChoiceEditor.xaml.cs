@@ -460,13 +460,16 @@ namespace AutoMate.Plugins.Dialogs.UI.Activities.Show
         if (cell == null)
         {
           // might be virtualized out of view
-          dgItems.ScrollIntoView(rowContainer, dgItems.Columns[column]);
+          dgItems.ScrollIntoView(item, dgItems.Columns[column]);
           cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
         }
 
-        // The cell is assumed to exist after scrolling. A null here would throw.
-        cell.Focus();
-        dgItems.BeginEdit();
+        // If the cell is still not generated after scrolling, nothing is edited.
+        if (cell != null)
+        {
+          cell.Focus();
+          dgItems.BeginEdit();
+        }
       }
     }
     #endregion Manual entry choices

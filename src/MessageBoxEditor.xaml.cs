@@ -120,7 +120,7 @@ namespace AutoMate.Plugins.Dialogs.UI.Activities.Show
             // is reported and IsValid is set true only if all pass.
             args.IsValid = false;
 
-            if (!Validate(this.txtMessage, !String.IsNullOrEmpty(this.txtMessage.Text), R.ErrorMissingMessage))
+            if (!Validate(this.txtMessage, !String.IsNullOrWhiteSpace(this.txtMessage.Text), R.ErrorMissingMessage))
                 return;
 
             // A click action editor is validated only when a matching click action exists, which
