@@ -76,8 +76,8 @@ namespace AutoMate.Plugins.Dialogs.UI.Activities.Show
 
 		public InputBoxSettings Settings
 		{
-			get => ((InputBoxSettings)DataContext);
-			set => DataContext = (value);
+			get => (InputBoxSettings)DataContext;
+			set => DataContext = value;
 		}
 
 		private void Autoexpand()
