@@ -41,12 +41,12 @@ namespace AutoMate.Plugins.Dialogs.UI.Activities.Show
 
             // The global mouse hook is attached here and must be detached in
             // MessageBoxEditor_Destroying, or the handler keeps running after the editor closes.
-            AutoMate.Utilities.WinApi.GlobalHook.HookManager.MouseMove += HookManager_ElementPickerMouseMove;
+            HookManager.MouseMove += HookManager_ElementPickerMouseMove;
         }
 
         private void MessageBoxEditor_Destroying(object sender, EditorDestroyingEventArgs args)
         {
-            AutoMate.Utilities.WinApi.GlobalHook.HookManager.MouseMove -= HookManager_ElementPickerMouseMove;
+            HookManager.MouseMove -= HookManager_ElementPickerMouseMove;
         }
 
         private void HookManager_ElementPickerMouseMove(object sender, MouseEventArgs e)
